@@ -1,0 +1,156 @@
+using System.Windows.Input;
+using AbCommons.Commands;
+using AbCommons.ViewModels;
+using AbDefault;
+using AntiBrowserSpyLibrary.Extensions;
+using AntiBrowserSpyLibrary.Manager.Static;
+using AntiBrowserSpyLibrary.Models.Cleaning;
+using AntiBrowserSpyLibrary.Utils;
+using AntiBrowserSpyLibrary.Utils.Delegates;
+
+namespace ElbeVia.ViewModel.ViewModels
+{
+    public class BaseCleaningViewModel : BaseViewModel
+    {
+        #region Events
+
+        /// <summary>
+        /// This event is static: every instance raises through the same subscriber list, and
+        /// subscribers are never removed here.
+        /// </summary>
+        public static event DescriptionDelegate ShowLongDescriptionEvent;
+
+        #endregion
+ 
+        #region private fields
+
+        private readonly BaseCleaning _base;
+        private const string LanguagePrefix = "ElbeVia.Cleaning.";
+
+        #endregion
+
+        #region Commands
+
+        #region public ToggleSuggestion ICommand
+
+        public ICommand ToggleSuggestionCommand { get; set; }
+
+        #endregion
+
+        #region public ShowLongDesription ICommand
+
+        public ICommand ShowLongDescriptionCommand { get; set; }
+
+        #endregion
+
+        #region public ICommand HideLongDescriptionCommand
+
+        public ICommand HideLongDescriptionCommand { get; set; }
+
+        #endregion
+
+        #endregion
+
+        #region Properties
+
+        public CleaningResult PreferredValue => _base.PreferredValue;
+        public bool IsUserPreferredValue => _base.IsUserPreferredValue();
+        public GoogleCleaningType GoogleCleaningType => _base.GoogleCleaningType;
+        public BrowserCleaningType BrowserCleaningType => _base.BrowserCleaningType;
+        /// <summary>
+        /// The Title, Description and LongDescription values are resource keys, not display text;
+        /// only SortingName resolves a translation.
+        /// </summary>
+        public string Title => LanguagePrefix + _base.Title;
+        public string Description => LanguagePrefix + _base.Description;
+        public string LongDescription => LanguagePrefix + _base.LongDescription;
+        public string SortingName => AbstractApplication.Language.GetTranslation(Title);
+        public bool IsSupportedByGRadar => GRadarSupportCheck();
+
+        #endregion
+
+        public BaseCleaningViewModel(BaseCleaning baseCleaning)
+        {
+            // In design mode _base stays null, so any property or command used there would throw.
+            if (HelpProvider.IsDesign)
+                return;
+
+            _base = baseCleaning;
+            _base.PreferredValueChanged += OnPreferredValueChanged;
+
+            InitCommands();
+        }
+
+        #region private methods
+
+        private void OnPreferredValueChanged(object sender, CleaningResult oldValue, CleaningResult newValue)
+        {
+            // Both properties depend on the preferred value, so both are refreshed whenever it
+            // changes.
+            InvokePropertyChanged(nameof(PreferredValue));
+            InvokePropertyChanged(nameof(IsUserPreferredValue));
+        }
+        #region init
+
+        private void InitCommands()
+        {
+            ToggleSuggestionCommand = new RelayCommand(ToggleSuggestion);
+            ShowLongDescriptionCommand = new RelayCommand(ShowLongDescription);
+            HideLongDescriptionCommand = new RelayCommand(HideLongDescription);
+        }
+        #endregion
+
+        private void ToggleSuggestion(object obj)
+        {
+            ToggleSuggestion();
+        }
+
+        public void ToggleSuggestion()
+        {
+            // The toggle passes whether the cleaning is currently Enabled. The overload below lets
+            // a caller compare against any CleaningResult.
+            _base.TogglePreferredValue(PreferredValue == CleaningResult.Enabled);
+        }
+
+        public void ToggleSuggestion(CleaningResult value)
+        {
+            _base.TogglePreferredValue(PreferredValue == value);
+        }
+
+        public void RefreshSuggestion()
+        {
+            _base.RefreshPreferredValue();
+        }
+
+        private void ShowLongDescription(object obj)
+        {
+            // The last argument tells the listener whether this cleaning is disabled by default.
+            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _base.GetDefaultPreferredValue() == CleaningResult.Disabled);
+        }
+
+        private void HideLongDescription(object obj)
+        {
+            // Empty strings with false tell the listener to hide the description.
+            ShowLongDescriptionEvent?.Invoke(this, "", "", false);
+        }
+
+        private bool GRadarSupportCheck()
+        {
+            if (_base.GoogleCleaningType != GoogleCleaningType.None)
+                return true;
+
+            // Besides any Google cleaning, only the numeric BrowserCleaningType ranges 1 to 5 and
+            // 9 to 10 count as supported. Renumbering the enum changes this result.
+            if ((((int) _base.BrowserCleaningType) > 0 && ((int) _base.BrowserCleaningType) <= 5) || ((((int) _base.BrowserCleaningType) >= 9) && ((int) _base.BrowserCleaningType) < 11))
+                return true;
+
+            return false;
+        }
+        #endregion
+
+        public override string ToString()
+        {
+            return _base.ToString();
+        }
+    }
+}
