@@ -16,5 +16,10 @@ namespace AbCommons.Helper
         {
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), appInformation.CompanyName, appInformation.ProductName);
         }
+
+        public static string GetApplicationJsonSettingsPath(AppInformation appInformation)
+        {
+            return Path.Combine(GetApplicationLocalAppDataPath(appInformation), "settings.json");
+        }
     }
 }

@@ -15,8 +15,8 @@ namespace ElbeVia.View.Converters
             // The cast throws if the bound value is not a boxed int, and a null value throws
             // NullReferenceException; the parameter must be a CookieConverterType.
             var value1 = (int) value;
-            // Any parameter other than Tracking selects the YouTube resource keys.
-            var value2 = (int) (CookieConverterType) parameter == (int) CookieConverterType.Tracking
+            // Any parameter other than Google selects the YouTube resource keys.
+            var value2 = (int) (CookieConverterType) parameter == (int) CookieConverterType.Google
                 ? "TrackingCookies"
                 : "YouTubeCookies";
 

@@ -20,7 +20,7 @@ namespace ElbeVia.View.Converters
 
             // Order matters: the browser type wins over the Google type, which wins over the
             // cleaning type.
-            if (dashboardEntity.BrowserType == BrowserType.Chrome)
+            if (dashboardEntity.BrowserType == BrowserType.GoogleChrome)
                 return new Chrome();
 
             if (dashboardEntity.GoogleType != GoogleType.None)
@@ -38,7 +38,7 @@ namespace ElbeVia.View.Converters
 
             // Any entity that matches no rule, and any value that is not a DashboardEntity, gets
             // no icon (null).
-            if(dashboardEntity.BrowserCleaningType == BrowserCleaningType.TrackingCookies || dashboardEntity.BrowserCleaningType == BrowserCleaningType.YouTubeCookies)
+            if(dashboardEntity.BrowserCleaningType == BrowserCleaningType.GoogleCookies || dashboardEntity.BrowserCleaningType == BrowserCleaningType.YouTubeCookies)
                 return new Cookies();
 
             return null;

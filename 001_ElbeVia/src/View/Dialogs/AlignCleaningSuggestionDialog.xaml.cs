@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using ElbeVia.Commons.Language;
-using ElbeVia.Utils.Enums;
-using ElbeVia.Utils.Utils;
 using ElbeVia.ViewModel.ViewModels;
 
 namespace ElbeVia.View.Dialogs

@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using ElbeVia.Utils.Enums;
-using ElbeVia.Utils.Utils;
 using ElbeVia.View.Views;
 using ElbeVia.ViewModel.ViewModels;
 

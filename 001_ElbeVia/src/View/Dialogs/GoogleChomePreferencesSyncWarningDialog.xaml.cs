@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using ElbeVia.Utils.Utils;
 
 namespace ElbeVia.View.Dialogs
 {

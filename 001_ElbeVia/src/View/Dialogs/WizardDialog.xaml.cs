@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using AbCommons.Extensions;
-using ElbeVia.Commons.Language;
-using ElbeVia.Utils.Enums;
 
 namespace ElbeVia.View.Dialogs
 {

@@ -1,6 +1,3 @@
-using ElbeVia.Commons.Language;
-using ElbeVia.Utils.Error;
-using ElbeVia.Utils.Utils;
 using ElbeVia.ViewModel;
 using ElbeVia.ViewModel.ViewModels;
 using LottieSharp;
@@ -14,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
-using static ElbeVia.Utils.Utils.SecurityUtil;
 
 namespace ElbeVia.View.Views
 {

@@ -1,6 +1,5 @@
 using ElbeVia.Commons.Controls;
 using LottieSharp;
-using LottieSharp.Drawing;
 using System;
 using System.ComponentModel;
 using System.IO;

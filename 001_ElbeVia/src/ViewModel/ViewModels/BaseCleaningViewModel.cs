@@ -2,7 +2,6 @@ using System.Windows.Input;
 using AbCommons.Commands;
 using AbCommons.ViewModels;
 using AbDefault;
-using AntiBrowserSpyLibrary.Extensions;
 using AntiBrowserSpyLibrary.Manager.Static;
 using AntiBrowserSpyLibrary.Models.Cleaning;
 using AntiBrowserSpyLibrary.Utils;
@@ -107,9 +106,9 @@ namespace ElbeVia.ViewModel.ViewModels
 
         public void ToggleSuggestion()
         {
-            // The toggle passes whether the cleaning is currently Enabled. The overload below lets
+            // The toggle passes whether the cleaning is currently Adopt. The overload below lets
             // a caller compare against any CleaningResult.
-            _base.TogglePreferredValue(PreferredValue == CleaningResult.Enabled);
+            _base.TogglePreferredValue(PreferredValue == CleaningResult.Adopt);
         }
 
         public void ToggleSuggestion(CleaningResult value)
@@ -125,7 +124,7 @@ namespace ElbeVia.ViewModel.ViewModels
         private void ShowLongDescription(object obj)
         {
             // The last argument tells the listener whether this cleaning is disabled by default.
-            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _base.GetDefaultPreferredValue() == CleaningResult.Disabled);
+            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _base.GetDefaultPreferredValue() == CleaningResult.Avoid);
         }
 
         private void HideLongDescription(object obj)

@@ -431,7 +431,7 @@ namespace ElbeVia.ViewModel.ViewModels
             {
                 switch (BrowserType)
                 {
-                    case BrowserType.Chrome:
+                    case BrowserType.GoogleChrome:
                         ProcessChecker.ExitProcess(KnownProcess.Chrome, _log);
                         break;
                     case BrowserType.Firefox:

@@ -92,8 +92,8 @@ namespace ElbeVia.ViewModel.ViewModels
 
 					// A missing suggestion counts as "don't clean", so either flag is false when
 					// its cleaning type is not listed.
-					bool cleanGoogleCookies = googleCookieSuggestion != null && googleCookieSuggestion.PreferredValue == CleaningResult.Yes;
-					bool cleanYouTubeCookies = youtubeCookieSuggestion != null && youtubeCookieSuggestion.PreferredValue == CleaningResult.Yes;
+					bool cleanGoogleCookies = googleCookieSuggestion != null && googleCookieSuggestion.PreferredValue == CleaningResult.Adopt;
+					bool cleanYouTubeCookies = youtubeCookieSuggestion != null && youtubeCookieSuggestion.PreferredValue == CleaningResult.Adopt;
 
 					if (cleanGoogleCookies || cleanYouTubeCookies)
 					{

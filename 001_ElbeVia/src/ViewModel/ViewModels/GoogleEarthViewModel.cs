@@ -7,7 +7,7 @@ namespace ElbeVia.ViewModel.ViewModels
 	/// </summary>
 	public class GoogleEarthViewModel : GoogleViewBaseViewModel
 	{
-		public GoogleEarthViewModel(ElbeViaBaseViewModel elbeViaBaseViewModel) : base(elbeViaBaseViewModel, GoogleType.Earth)
+		public GoogleEarthViewModel(ElbeViaBaseViewModel elbeViaBaseViewModel) : base(elbeViaBaseViewModel, GoogleType.Google)
 		{
 		}
 	}

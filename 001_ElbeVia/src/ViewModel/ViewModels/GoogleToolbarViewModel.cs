@@ -7,7 +7,7 @@ namespace ElbeVia.ViewModel.ViewModels
 	/// </summary>
 	public class GoogleToolbarViewModel : GoogleViewBaseViewModel
 	{
-		public GoogleToolbarViewModel(ElbeViaBaseViewModel elbeViaBaseViewModel) : base(elbeViaBaseViewModel, GoogleType.Toolbar)
+		public GoogleToolbarViewModel(ElbeViaBaseViewModel elbeViaBaseViewModel) : base(elbeViaBaseViewModel, GoogleType.GoogleToolbar)
 		{
 		}
 	}

@@ -111,9 +111,9 @@ namespace ElbeVia.ViewModel.ViewModels
             // Listeners are attached before ShowWarning is first set, so a preferred value change
             // from here on keeps the warning in step.
             InitListener();
-            // A warning is shown when the preferred state is NOT_CLEANED, because cleaning then
+            // A warning is shown when the preferred state is Avoid, because cleaning then
             // runs against the user's preference.
-            ShowWarning = PreferredValue == CleaningResult.NOT_CLEANED;
+            ShowWarning = PreferredValue == CleaningResult.Avoid;
 
             // The button is enabled only while the wrapped cleaning reports that a clean is
             // needed.
@@ -139,7 +139,7 @@ namespace ElbeVia.ViewModel.ViewModels
         {
             // Recomputed here because ShowWarning is stored, not derived, and would otherwise keep
             // the value from construction.
-            ShowWarning = PreferredValue == CleaningResult.NOT_CLEANED;
+            ShowWarning = PreferredValue == CleaningResult.Avoid;
             InvokePropertyChanged(nameof(PreferredValue));
             InvokePropertyChanged(nameof(IsUserPreferredValue));
             // IsSetToPreferredValue depends on PreferredValue, so bindings on it must be told as

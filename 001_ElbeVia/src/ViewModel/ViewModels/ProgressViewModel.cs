@@ -151,8 +151,8 @@ namespace ElbeVia.ViewModel.ViewModels
             _elbeViaBaseViewModel = elbeViaBaseViewModel;
             // FirstOrDefault may return null; InitListener subscribes on these without a null
             // check, although the counting methods do check.
-            GoogleCookiesBase = _elbeViaBaseViewModel.CleaningSuggestionViewModel.Cleanings.FirstOrDefault(x => x.BrowserCleaningType == BrowserCleaningType.GOOGLE_COOKIES);
-            YouTubeCookiesBase = _elbeViaBaseViewModel.CleaningSuggestionViewModel.Cleanings.FirstOrDefault(x => x.BrowserCleaningType == BrowserCleaningType.YOU_TUBE_COOKIES);
+            GoogleCookiesBase = _elbeViaBaseViewModel.CleaningSuggestionViewModel.Cleanings.FirstOrDefault(x => x.BrowserCleaningType == BrowserCleaningType.GoogleCookies);
+            YouTubeCookiesBase = _elbeViaBaseViewModel.CleaningSuggestionViewModel.Cleanings.FirstOrDefault(x => x.BrowserCleaningType == BrowserCleaningType.YouTubeCookies);
             // The multiplicator must be set before the first count, or CalculateProgress would
             // multiply by 0.
             CalculateSettingsMultiplicator();
@@ -282,15 +282,15 @@ namespace ElbeVia.ViewModel.ViewModels
             // Adds one option on systems below Windows 8.
             allAvailableOptions += HelpProvider.IsWindows8OrHigher() ? 0 : 1;
 
-            // Each cookie cleaning counts as an option only while its preferred state is CLEANED,
+            // Each cookie cleaning counts as an option only while its preferred state is Adopt,
             // which matches the open-cleaning checks below.
-            if (GoogleCookiesBase != null && GoogleCookiesBase.PreferredValue == CleaningResult.CLEANED)
+            if (GoogleCookiesBase != null && GoogleCookiesBase.PreferredValue == CleaningResult.Adopt)
                 allAvailableOptions += 1;
-            if (YouTubeCookiesBase != null && YouTubeCookiesBase.PreferredValue == CleaningResult.CLEANED)
+            if (YouTubeCookiesBase != null && YouTubeCookiesBase.PreferredValue == CleaningResult.Adopt)
                 allAvailableOptions += 1;
 
             // All browser
-            BrowserEntityViewModel browserEntityViewModel = _elbeViaBaseViewModel.BrowserEntityViewModels.FirstOrDefault(x => x.BrowserType == BrowserType.CHROME && x.IsInstalled && !x.IsActive);
+            BrowserEntityViewModel browserEntityViewModel = _elbeViaBaseViewModel.BrowserEntityViewModels.FirstOrDefault(x => x.BrowserType == BrowserType.GoogleChrome && x.IsInstalled && !x.IsActive);
             if (browserEntityViewModel != null)
             {
                 // Counted from the type lists for the browser type, not from the view model lists
@@ -334,7 +334,7 @@ namespace ElbeVia.ViewModel.ViewModels
             // the other add to the count.
             try
             {
-                BrowserEntityViewModel chromeEntityViewModel = _elbeViaBaseViewModel.BrowserEntityViewModels.FirstOrDefault(x => x.BrowserType == BrowserType.CHROME && x.IsInstalled && !x.IsActive);
+                BrowserEntityViewModel chromeEntityViewModel = _elbeViaBaseViewModel.BrowserEntityViewModels.FirstOrDefault(x => x.BrowserType == BrowserType.GoogleChrome && x.IsInstalled && !x.IsActive);
 
                 if (chromeEntityViewModel?.MergedBrowserSettingViewModels != null)
                 {
@@ -397,15 +397,15 @@ namespace ElbeVia.ViewModel.ViewModels
 
             // Unlike the settings count, this part has no try/catch, so an exception here reaches
             // the caller.
-            BrowserEntityViewModel chromeEntityViewModel = _elbeViaBaseViewModel.BrowserEntityViewModels.FirstOrDefault(x => x.BrowserType == BrowserType.CHROME && x.IsInstalled && !x.IsActive);
+            BrowserEntityViewModel chromeEntityViewModel = _elbeViaBaseViewModel.BrowserEntityViewModels.FirstOrDefault(x => x.BrowserType == BrowserType.GoogleChrome && x.IsInstalled && !x.IsActive);
 
             if (chromeEntityViewModel?.MergedBrowserCleaningViewModels != null)
             {
                 openCleaningCount += chromeEntityViewModel.OpenCleaningCount;
 
-                // A cleaning is listed only if it is off its preference and still NOT_CLEANED; the
+                // A cleaning is listed only if it is off its preference and still Avoid; the
                 // count itself comes from OpenCleaningCount.
-                foreach (MergedBrowserCleaningViewModel cleaning in chromeEntityViewModel.MergedBrowserCleaningViewModels.Where(x => !x.IsSetToPreferredValue && x.Value == CleaningResult.NOT_CLEANED))
+                foreach (MergedBrowserCleaningViewModel cleaning in chromeEntityViewModel.MergedBrowserCleaningViewModels.Where(x => !x.IsSetToPreferredValue && x.Value == CleaningResult.Avoid))
                 {
                     AddEntity(new DashboardEntity { BrowserType = cleaning.BrowserType, BrowserCleaningType = cleaning.CleaningType, Name = cleaning.Title }, OpenCleaningsList);
                 }
@@ -416,29 +416,29 @@ namespace ElbeVia.ViewModel.ViewModels
                 if (googleEntityViewModel?.Cleanings != null)
                 {
                     openCleaningCount += googleEntityViewModel.OpenCleaningCount;
-                    foreach (GoogleCleaningViewModel cleaning in googleEntityViewModel.Cleanings.Where(x => !x.IsSetToPreferredValue && x.Value == CleaningResult.NOT_CLEANED))
+                    foreach (GoogleCleaningViewModel cleaning in googleEntityViewModel.Cleanings.Where(x => !x.IsSetToPreferredValue && x.Value == CleaningResult.Avoid))
                     {
                         AddEntity(new DashboardEntity { GoogleType = cleaning.GoogleType, GoogleCleaningType = cleaning.GoogleCleaningType, Name = cleaning.Title }, OpenCleaningsList);
                     }
                 }
             }
             
-            if (GoogleCookiesBase != null && GoogleCookiesBase.PreferredValue == CleaningResult.CLEANED)
+            if (GoogleCookiesBase != null && GoogleCookiesBase.PreferredValue == CleaningResult.Adopt)
             {
                 // The cookie entry is open if any browser entity has at least one matching cookie,
                 // whether installed or active.
                 if (_elbeViaBaseViewModel.BrowserEntityViewModels.Any(x => x.GoogleCookieCount > 0))
                 {
-                    AddEntity(new DashboardEntity { BrowserCleaningType = BrowserCleaningType.GOOGLE_COOKIES, Name = GoogleCookiesBase.Title }, OpenCleaningsList);
+                    AddEntity(new DashboardEntity { BrowserCleaningType = BrowserCleaningType.GoogleCookies, Name = GoogleCookiesBase.Title }, OpenCleaningsList);
                     openCleaningCount += 1;
                 }
             }
 
-            if (YouTubeCookiesBase != null && YouTubeCookiesBase.PreferredValue == CleaningResult.CLEANED)
+            if (YouTubeCookiesBase != null && YouTubeCookiesBase.PreferredValue == CleaningResult.Adopt)
             {
                 if (_elbeViaBaseViewModel.BrowserEntityViewModels.Any(x => x.YouTubeCookieCount > 0))
                 {
-                    AddEntity(new DashboardEntity { BrowserCleaningType = BrowserCleaningType.YOU_TUBE_COOKIES, Name = YouTubeCookiesBase.Title }, OpenCleaningsList);
+                    AddEntity(new DashboardEntity { BrowserCleaningType = BrowserCleaningType.YouTubeCookies, Name = YouTubeCookiesBase.Title }, OpenCleaningsList);
                     openCleaningCount += 1;
                 }
             }

@@ -286,10 +286,10 @@ namespace ElbeVia.ViewModel.ViewModels
 			_cleanAutoComplete = (!AutoCompleteSetting.PreferredValue && AutoCompleteCleaning.PreferredValue == CleaningResult.Adopt);
 
 			TrackingCookies = _elbeViaBaseViewModel.CleaningSuggestionViewModel.Cleanings.FirstOrDefault(x =>
-				x.BrowserCleaningType == BrowserCleaningType.ProtectTrackingCookies);
+				x.BrowserCleaningType == BrowserCleaningType.GoogleCookies);
 
 			YouTubeCookies = _elbeViaBaseViewModel.CleaningSuggestionViewModel.Cleanings.FirstOrDefault(x =>
-				x.BrowserCleaningType == BrowserCleaningType.ProtectYouTubeCookies);
+				x.BrowserCleaningType == BrowserCleaningType.YouTubeCookies);
 
 			_cleanTrackingCookies = (TrackingCookies.PreferredValue == CleaningResult.Adopt);
 			_cleanYouTubeCookies = (YouTubeCookies.PreferredValue == CleaningResult.Adopt);

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using AntiBrowserSpyLibrary.Utils.Delegates;
-using ElbeVia.Utils.Utils;
 using ElbeVia.ViewModel.ViewModels;
 
 namespace ElbeVia.View.Controls.Settings
