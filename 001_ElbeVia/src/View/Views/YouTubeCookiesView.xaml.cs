@@ -66,5 +66,18 @@ namespace ElbeVia.View.Views
             // Set after both animations start, so the recorded index is always the new one.
             _currentIndex = index;
         }
+    
+
+        /// <summary>
+        /// A mark-all box selects every item of the list beside it, or none.
+        /// </summary>
+        private void OnMarkAllChanged(object sender, RoutedEventArgs e)
+        {
+            var listBox = sender == UnprotectedCookiesMarkAll ? UnprotectedCookiesListBox : ProtectedCookiesListBox;
+            if (((CheckBox)sender).IsChecked == true)
+                listBox.SelectAll();
+            else
+                listBox.UnselectAll();
+        }
     }
 }

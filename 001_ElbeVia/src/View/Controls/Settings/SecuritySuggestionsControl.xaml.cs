@@ -53,5 +53,16 @@ namespace ElbeVia.View.Controls.Settings
             SettingToggleButton.PreferredValue = defaultValue;
             SettingToggleButton.IsChecked = defaultValue;
         }
+    
+
+        private void OnEntryMouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            ((sender as System.Windows.FrameworkElement)?.DataContext as BaseSettingViewModel)?.ShowLongDescriptionCommand.Execute(null);
+        }
+
+        private void OnEntryMouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            ((sender as System.Windows.FrameworkElement)?.DataContext as BaseSettingViewModel)?.HideLongDescriptionCommand.Execute(null);
+        }
     }
 }
