@@ -11,24 +11,15 @@ namespace AbLanguage
     {
         public event Action<LanguageMeta> LanguageChanged;
 
-        public LanguageMeta SelectedLanguage { get; private set; }
-
-        public bool IsGermanSelected => SelectedLanguage.Code == "de";
-
-        public Language()
-        {
-            SelectedLanguage = new LanguageMeta(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
-        }
+        /// <summary>
+        /// The stand-in follows the user interface language of the machine and never changes it,
+        /// so LanguageChanged is not raised.
+        /// </summary>
+        public bool IsGermanSelected => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de";
 
         public string GetTranslation(string key)
         {
             return Application.Current?.TryFindResource(key) as string ?? key;
-        }
-
-        public void SelectLanguage(string code)
-        {
-            SelectedLanguage = new LanguageMeta(code);
-            LanguageChanged?.Invoke(SelectedLanguage);
         }
     }
 }
@@ -37,11 +28,5 @@ namespace AbLanguage.Model
 {
     public class LanguageMeta
     {
-        public string Code { get; }
-
-        public LanguageMeta(string code)
-        {
-            Code = code;
-        }
     }
 }

@@ -67,7 +67,5 @@ namespace AbNotification.ViewModel.ViewModels
 {
     public class NotificationViewModel
     {
-        public string Title { get; set; }
-        public string Message { get; set; }
     }
 }
