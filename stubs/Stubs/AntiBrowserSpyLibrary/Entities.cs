@@ -202,6 +202,7 @@ namespace AntiBrowserSpyLibrary.Models
                 {
                     MergedBrowserSettings.ForEach(x => x.Refresh());
                     MergedBrowserCleanings.ForEach(x => x.Refresh());
+                    UpdateCounts();
                 };
             }
             UpdateCounts();
@@ -275,7 +276,6 @@ namespace AntiBrowserSpyLibrary.Models.Setting
         public void Refresh()
         {
             ValueChanged?.Invoke(this, Value, Value);
-            Entity.UpdateCounts();
         }
     }
 
@@ -368,7 +368,6 @@ namespace AntiBrowserSpyLibrary.Models.Cleaning
         public void Refresh()
         {
             CleaningResultChanged?.Invoke(this, Value, Value);
-            Entity.UpdateCounts();
         }
     }
 
