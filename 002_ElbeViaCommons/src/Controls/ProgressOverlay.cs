@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows;
@@ -8,36 +9,41 @@ using LottieSharp;
 namespace ElbeVia.Commons.Controls
 {
     /// <summary>
-    /// The loading animation shown over the window while work runs. Like DashboardView, the static
-    /// calls act on the instance constructed last.
+    /// The loading animation shown over the window while work runs. The static calls act on every
+    /// overlay that is loaded now.
     /// </summary>
     public class ProgressOverlay : UserControl
     {
-        private static ProgressOverlay _instance;
+        private static readonly List<ProgressOverlay> LoadedOverlays = new List<ProgressOverlay>();
         private readonly LottieAnimationView _animationView = new LottieAnimationView();
 
         public ProgressOverlay()
         {
             Content = _animationView;
-            _instance = this;
+            Loaded += (sender, args) => LoadedOverlays.Add(this);
+            Unloaded += (sender, args) => LoadedOverlays.Remove(this);
         }
 
         public static void StartAnimation()
         {
-            if (_instance == null) return;
             Application.Current.Dispatcher.BeginInvoke(new ThreadStart(() =>
             {
-                _instance._animationView.FileName = Path.Combine(ApplicationPathHelper.GetApplicationPath(), "Assets", "Animations", "material_wave_loading.json");
-                _instance._animationView.PlayAnimation();
+                foreach (var overlay in LoadedOverlays)
+                {
+                    overlay._animationView.FileName = Path.Combine(ApplicationPathHelper.GetApplicationPath(), "Assets", "Animations", "material_wave_loading.json");
+                    overlay._animationView.PlayAnimation();
+                }
             }));
         }
 
         public static void StopAnimation()
         {
-            if (_instance == null) return;
             Application.Current.Dispatcher.BeginInvoke(new ThreadStart(() =>
             {
-                _instance._animationView.CancelAnimation();
+                foreach (var overlay in LoadedOverlays)
+                {
+                    overlay._animationView.CancelAnimation();
+                }
             }));
         }
     }

@@ -3,8 +3,10 @@
 // raises the events that the program listens to.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using AntiBrowserSpyLibrary.Interfaces.Cookies;
 using AntiBrowserSpyLibrary.Manager.Static;
 using AntiBrowserSpyLibrary.Models.Cleaning;
@@ -177,6 +179,8 @@ namespace AntiBrowserSpyLibrary.Models
 
     public class BrowserEntity : BaseEntity
     {
+        private readonly Timer _activeCheckTimer;
+
         public event ProfilesChangedDelegate ProfilesChanged;
 
         public BrowserType BrowserType { get; }
@@ -187,7 +191,10 @@ namespace AntiBrowserSpyLibrary.Models
         protected override IEnumerable<EntitySetting> EntitySettings => MergedBrowserSettings;
         protected override IEnumerable<EntityCleaning> EntityCleanings => MergedBrowserCleanings;
 
-        public BrowserEntity(BrowserType browserType, string name, string version, List<BrowserProfile> profiles)
+        /// <summary>
+        /// IsActive follows whether a process of that name runs, checked every two seconds.
+        /// </summary>
+        public BrowserEntity(BrowserType browserType, string name, string version, List<BrowserProfile> profiles, string processName)
         {
             BrowserType = browserType;
             Name = name;
@@ -206,6 +213,7 @@ namespace AntiBrowserSpyLibrary.Models
                 };
             }
             UpdateCounts();
+            _activeCheckTimer = new Timer(state => IsActive = Process.GetProcessesByName(processName).Length > 0, null, 0, 2000);
         }
     }
 

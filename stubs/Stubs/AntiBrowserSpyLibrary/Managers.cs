@@ -47,7 +47,7 @@ namespace AntiBrowserSpyLibrary.Manager
             var profile = new BrowserProfile(BrowserType.GoogleChrome, profilePath, cookies, settings,
                 CleaningManager.GetCleaningTypesForBrowserType(BrowserType.GoogleChrome));
 
-            Browser = new List<BrowserEntity> { new BrowserEntity(BrowserType.GoogleChrome, "GoogleChrome", "120.0", new List<BrowserProfile> { profile }) };
+            Browser = new List<BrowserEntity> { new BrowserEntity(BrowserType.GoogleChrome, "GoogleChrome", "120.0", new List<BrowserProfile> { profile }, "chrome") };
             GoogleProducts = new List<GoogleEntity>
             {
                 new GoogleEntity(GoogleType.Google, "GoogleEarth", GoogleSettingType.EarthUsageStatistics, GoogleCleaningType.EarthCache),

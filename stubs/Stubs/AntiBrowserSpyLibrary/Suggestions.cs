@@ -123,7 +123,7 @@ namespace AntiBrowserSpyLibrary.Manager.Static
             new BaseCleaning(BrowserCleaningType.GoogleCookies, GoogleCleaningType.None, CleaningResult.Adopt),
             new BaseCleaning(BrowserCleaningType.YouTubeCookies, GoogleCleaningType.None, CleaningResult.Adopt),
             new BaseCleaning(BrowserCleaningType.InputsAndFormsData, GoogleCleaningType.None, CleaningResult.Adopt),
-            new BaseCleaning(BrowserCleaningType.DeleteSavedFormsAndPasswords, GoogleCleaningType.None, CleaningResult.Avoid),
+            new BaseCleaning(BrowserCleaningType.DeleteSavedFormsAndPasswords, GoogleCleaningType.None, CleaningResult.Adopt),
             new BaseCleaning(BrowserCleaningType.Cache, GoogleCleaningType.None, CleaningResult.Adopt),
             new BaseCleaning(BrowserCleaningType.History, GoogleCleaningType.None, CleaningResult.Adopt),
             new BaseCleaning(BrowserCleaningType.None, GoogleCleaningType.EarthCache, CleaningResult.Adopt),

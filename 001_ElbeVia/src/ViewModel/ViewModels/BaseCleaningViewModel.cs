@@ -123,8 +123,8 @@ namespace ElbeVia.ViewModel.ViewModels
 
         private void ShowLongDescription(object obj)
         {
-            // The last argument tells the listener whether this cleaning is disabled by default.
-            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _base.GetDefaultPreferredValue() == CleaningResult.Avoid);
+            // The last argument tells the listener whether this cleaning is enabled by default.
+            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _base.GetDefaultPreferredValue() == CleaningResult.Adopt);
         }
 
         private void HideLongDescription(object obj)
