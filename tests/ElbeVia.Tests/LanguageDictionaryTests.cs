@@ -13,13 +13,14 @@ namespace ElbeVia.Tests
     /// </summary>
     public class LanguageDictionaryTests
     {
-        private static readonly string ProgramFolder = Path.Combine(FindRoot(AppDomain.CurrentDomain.BaseDirectory), "001_ElbeVia", "src");
+        private static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
 
         private static string FindRoot(string folder) =>
             File.Exists(Path.Combine(folder, "ElbeVia.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar)));
 
         private static string[] Matches(string searchPattern, string pattern) =>
-            Directory.GetFiles(ProgramFolder, searchPattern, SearchOption.AllDirectories)
+            new[] { "001_ElbeVia", "002_ElbeViaCommons" }
+                .SelectMany(part => Directory.GetFiles(Path.Combine(Root, part, "src"), searchPattern, SearchOption.AllDirectories))
                 .SelectMany(file => Regex.Matches(File.ReadAllText(file), pattern).Cast<Match>().Select(x => x.Groups[1].Value))
                 .ToArray();
 
@@ -28,7 +29,8 @@ namespace ElbeVia.Tests
         {
             var defined = Matches("*.xaml", "x:Key=\"([^\"]+)\"");
             var asked = Matches("*.xaml", @"DynamicResource ([\w.]+)")
-                .Concat(Matches("*.cs", @"(?:GetTranslation|FindResource|SetResourceReference)\([^)]*?""([\w.]+)"""))
+                .Concat(Matches("*.cs", @"(?:GetTranslation|FindResource|SetResourceReference)(\([^;]*)")
+                    .SelectMany(call => Regex.Matches(call, @"""([A-Z][\w.]*)""(?!\])").Cast<Match>().Select(x => x.Groups[1].Value)))
                 .Concat(new[] { "TrackingCookies", "YouTubeCookies" }.SelectMany(screen =>
                     new[] { "FoundNoCookies", "FoundCookie1", "FoundCookie2", "FoundCookies1", "FoundCookies2" }.Select(text => $"ElbeVia.{screen}.{text}")))
                 .Concat(SuggestionManager.BaseSettings.SelectMany(x => new[] { x.Title, x.Description, x.LongDescription }).Select(x => "ElbeVia.Setting." + x))

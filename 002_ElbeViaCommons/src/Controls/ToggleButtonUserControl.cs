@@ -84,7 +84,14 @@ namespace ElbeVia.Commons.Controls
 
         private void UpdateButton()
         {
-            _button.Content = Processing ? "..." : IsChecked ? "On" : "Off";
+            if (Processing)
+            {
+                _button.Content = "...";
+            }
+            else
+            {
+                _button.SetResourceReference(ContentProperty, IsChecked ? "ElbeVia.Switch.On" : "ElbeVia.Switch.Off");
+            }
             _button.FontWeight = IsChecked != PreferredValue ? FontWeights.Bold : FontWeights.Normal;
             _button.FontStyle = IsUserPreferredValue ? FontStyles.Italic : FontStyles.Normal;
             _button.IsEnabled = !Processing;
