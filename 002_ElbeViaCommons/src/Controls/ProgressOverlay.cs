@@ -28,9 +28,10 @@ namespace ElbeVia.Commons.Controls
         {
             Application.Current.Dispatcher.BeginInvoke(new ThreadStart(() =>
             {
+                var fileName = Path.Combine(ApplicationPathHelper.GetApplicationPath(), "Assets", "Animations", "material_wave_loading.json");
                 foreach (var overlay in LoadedOverlays)
                 {
-                    overlay._animationView.FileName = Path.Combine(ApplicationPathHelper.GetApplicationPath(), "Assets", "Animations", "material_wave_loading.json");
+                    overlay._animationView.FileName = fileName;
                     overlay._animationView.PlayAnimation();
                 }
             }));
