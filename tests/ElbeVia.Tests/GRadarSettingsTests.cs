@@ -38,10 +38,12 @@ namespace ElbeVia.Tests
         public void WrittenValuesReadBackFromNewDatabase()
         {
             var settings = new GRadarSettings(new GRadarDatabase(null, null, _folder, true), true);
+            Assert.False(settings.BrowserCheckOptimizeAutomatically);
             settings.GoogleTracesInterval = 45;
             settings.BrowserMaskEnabled = false;
             settings.BrowserCheckOptimizeAutomatically = true;
             Assert.Equal(45, settings.GoogleTracesInterval);
+            Assert.True(settings.BrowserCheckOptimizeAutomatically);
 
             var reread = new GRadarSettings(new GRadarDatabase(null, null, _folder));
             Assert.Equal(45, reread.GoogleTracesInterval);

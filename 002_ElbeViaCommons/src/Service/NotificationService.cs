@@ -113,7 +113,13 @@ namespace ElbeVia.Commons.Service
         /// </summary>
         public virtual void Close()
         {
+            _notificationManager.NotificationClosed -= OnNotificationClosed;
             CloseNotifyIcon();
+
+            foreach (var icon in _iconHandles.Values)
+            {
+                icon.Dispose();
+            }
         }
 
         /// <summary>
@@ -179,8 +185,10 @@ namespace ElbeVia.Commons.Service
 
             if (iconStreamResource != null)
             {
-                Stream iconStream = iconStreamResource.Stream;
-                _iconHandles.Add("QuickLaunch", new Icon(iconStream, SystemInformation.SmallIconSize));
+                using (Stream iconStream = iconStreamResource.Stream)
+                {
+                    _iconHandles.Add("QuickLaunch", new Icon(iconStream, SystemInformation.SmallIconSize));
+                }
             }
         }
 

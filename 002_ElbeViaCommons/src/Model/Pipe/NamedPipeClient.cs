@@ -10,6 +10,7 @@ namespace ElbeVia.Commons.Model.Pipe
         private readonly IAbLog _log;
         private readonly string _pipeName;
         private readonly string _secret;
+        private const int ConnectTimeout = 5000;
 
         public NamedPipeClient(IAbLog log, string pipeName, string secret)
         {
@@ -39,7 +40,7 @@ namespace ElbeVia.Commons.Model.Pipe
             using (var pipeClient = new NamedPipeClientStream(".", _pipeName, PipeDirection.InOut, PipeOptions.Asynchronous))
             {
                 _log?.Debug("Connecting to server...");
-                await pipeClient.ConnectAsync();
+                await pipeClient.ConnectAsync(ConnectTimeout);
 
                 var stream = new StreamString(pipeClient);
                 var servername = stream.ReadString();

@@ -31,7 +31,7 @@ namespace ElbeVia.Commons.Model.Pipe
 
         public void Start()
         {
-            if (_pipeServer != null)
+            if (_pipeServer != null && !_cancellationTokenSource.IsCancellationRequested)
             {
                 _log?.Debug($"Server '({_pipeName})' already started");
                 return;
@@ -50,17 +50,25 @@ namespace ElbeVia.Commons.Model.Pipe
 
         private void StartServer()
         {
+            var cancellationToken = _cancellationTokenSource.Token;
             Task.Run(() =>
             {
                 PipeSecurity ps = new PipeSecurity();
-                ps.AddAccessRule(new PipeAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), PipeAccessRights.ReadWrite | PipeAccessRights.CreateNewInstance | PipeAccessRights.ReadPermissions, AccessControlType.Allow));
+                // Only the user that runs this server, and the system, may open the pipe
+                ps.AddAccessRule(new PipeAccessRule(WindowsIdentity.GetCurrent().User, PipeAccessRights.ReadWrite | PipeAccessRights.CreateNewInstance | PipeAccessRights.ReadPermissions, AccessControlType.Allow));
                 ps.AddAccessRule(new PipeAccessRule(new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null), PipeAccessRights.FullControl, AccessControlType.Allow));
 
-                using (_pipeServer = new NamedPipeServerStream(_pipeName, PipeDirection.InOut, 4, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 1024, 1024, ps))
+                using (var pipeServer = _pipeServer = new NamedPipeServerStream(_pipeName, PipeDirection.InOut, 4, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 1024, 1024, ps))
                 {
-                    while (_pipeServer.IsConnected == false)
+                    while (pipeServer.IsConnected == false)
                     {
-                        _pipeServer.WaitForConnectionAsync(_cancellationTokenSource.Token);
+                        if (cancellationToken.IsCancellationRequested)
+                        {
+                            _log?.Debug($"Server '({_pipeName})' stopped");
+                            return;
+                        }
+
+                        pipeServer.WaitForConnectionAsync(cancellationToken);
 
                         Thread.Sleep(1000);
                     }
@@ -69,7 +77,7 @@ namespace ElbeVia.Commons.Model.Pipe
 
                     try
                     {
-                        var stream = new StreamString(_pipeServer);
+                        var stream = new StreamString(pipeServer);
                         
                         // Send Secret
                         stream.WriteString(_secret);
@@ -106,18 +114,20 @@ namespace ElbeVia.Commons.Model.Pipe
                         _log?.Debug("Error: " + e.Message);
                     }
 
-                    // Restart the server for the next client
-                    Task.Run(() =>
+                    // Restart the server for the next client, unless it was stopped
+                    if (!cancellationToken.IsCancellationRequested)
                     {
-                        Restart();
-                    });
+                        Task.Run(() =>
+                        {
+                            Restart();
+                        });
+                    }
                 }
             });
         }
 
         private void Restart()
         {
-            _cancellationTokenSource = new CancellationTokenSource();
             StartServer();
         }
     }

@@ -110,7 +110,7 @@ namespace ElbeVia.Commons.Model.Settings
             if (result != null)
             {
                 string value = result.ToString();
-                return "1".Equals(value) || "true".Equals(value);
+                return "1".Equals(value) || "true".Equals(value, StringComparison.OrdinalIgnoreCase);
             }
 
             return defaultValue;
@@ -221,9 +221,9 @@ namespace ElbeVia.Commons.Model.Settings
                         _cache[xPath] = value;
                     }
                 }
-            }
 
-            SaveSettingToDB(table, xPath, value);
+                SaveSettingToDB(table, xPath, value);
+            }
         }
 
         public void SaveSettingToDB(string table, string xPath, object value)
