@@ -8,6 +8,8 @@ using System.Windows.Input;
 using AbBrowser.Core.Models.Backup;
 using AbCommons.Commands;
 using AbCommons.ViewModels;
+using AbDefault;
+using AbGui.Controls.Dialogs.AbMessageBox;
 using LottieSharp;
 
 namespace ElbeVia.ViewModel.ViewModels
@@ -64,14 +66,21 @@ namespace ElbeVia.ViewModel.ViewModels
             StartAnimation(lottieAnimation);
             Task.Run(() =>
             {
-                App.BackupServiceProxy.RestoreBackup(_backup);
+                var result = App.BackupServiceProxy.RestoreBackup(_backup);
                 // The fixed 2-second wait keeps the loading animation visible even when the
                 // restore finishes at once.
                 Thread.Sleep(2000);
+                return result.Success;
             }).ContinueWith((t) =>
             {
                 IsRestoring = false;
                 StopAnimation(lottieAnimation);
+
+                if (t.IsFaulted || !t.Result)
+                {
+                    AbstractApplication.Log?.Error("Backup could not be restored", t.Exception);
+                    AbMessageBox.ShowDialog(Application.Current.FindResource("ElbeVia.Backup.RestoreFailed") as string);
+                }
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 

@@ -1,10 +1,13 @@
 using System.Collections.ObjectModel;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Input;
 using AbBrowser.Core.Models.Backup;
 using AbCommons.Commands;
 using AbCommons.ViewModels;
+using AbDefault;
+using AbGui.Controls.Dialogs.AbMessageBox;
 using ElbeVia.View.Views;
 using LottieSharp;
 
@@ -67,8 +70,14 @@ namespace ElbeVia.ViewModel.ViewModels
                 IsCreating = false;
                 BackupView.StopAnimation();
 
-                // The list is rebuilt after every attempt, failed or not, because the continuation
-                // ignores the task's outcome.
+                if (t.IsFaulted)
+                {
+                    AbstractApplication.Log?.Error("Backup could not be created", t.Exception);
+                    AbMessageBox.ShowDialog(Application.Current.FindResource("ElbeVia.Backup.CreateFailed") as string);
+                }
+
+                // The list is rebuilt after every attempt, failed or not, so it shows what the
+                // backup folder holds.
                 RefreshBackupList();
             }, TaskScheduler.FromCurrentSynchronizationContext());
 

@@ -193,6 +193,9 @@ namespace ElbeVia.ViewModel.ViewModels
 				}
 			}).ContinueWith(e =>
 		    {
+				// A failed sync step fails the optimization, so its error is logged below
+				e.Wait();
+
 			    if (chromeInstalledAndNotActive)
 			    {
 				    googleChromeBrowserViewModel.OptimizeBrowserSettings();

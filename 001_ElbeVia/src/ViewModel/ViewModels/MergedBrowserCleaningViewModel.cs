@@ -155,9 +155,9 @@ namespace ElbeVia.ViewModel.ViewModels
         /// <param name="newValue">The new value</param>
         private void OnCleaningResultChanged(object sender, CleaningResult oldValue, CleaningResult newValue)
         {
-            // Only Value is raised here, so bindings on IsSetToPreferredValue are not refreshed by
-            // a cleaning result change.
+            // IsSetToPreferredValue depends on Value, so bindings on it must be told as well.
             InvokePropertyChanged(nameof(Value));
+            InvokePropertyChanged(nameof(IsSetToPreferredValue));
         }
 
         /// <summary>
