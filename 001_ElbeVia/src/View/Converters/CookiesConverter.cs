@@ -14,9 +14,9 @@ namespace ElbeVia.View.Converters
         {
             // The cast throws if the bound value is not a boxed int, and a null value throws
             // NullReferenceException; the parameter must be a CookieConverterType.
-            var value1 = (int) value;
+            var count = (int) value;
             // Any parameter other than Google selects the YouTube resource keys.
-            var value2 = (int) (CookieConverterType) parameter == (int) CookieConverterType.Google
+            var screen = (CookieConverterType) parameter == CookieConverterType.Google
                 ? "TrackingCookies"
                 : "YouTubeCookies";
 
@@ -28,29 +28,29 @@ namespace ElbeVia.View.Converters
             // The count picks the sentence form: for 0 there is one text with no number; for 1 the
             // number goes between FoundCookie1 and FoundCookie2; for 2 or more, between
             // FoundCookies1 and FoundCookies2.
-            if (value1 == 0)
+            if (count == 0)
             {
-                AddTranslation(sp, $"ElbeVia.{value2}.FoundNoCookies");
+                AddTranslation(sp, $"ElbeVia.{screen}.FoundNoCookies");
             }
-            else if (value1 == 1)
+            else if (count == 1)
             {
-                AddTranslation(sp, $"ElbeVia.{value2}.FoundCookie1");
+                AddTranslation(sp, $"ElbeVia.{screen}.FoundCookie1");
                 // The invariant culture keeps digit formatting the same across UI languages; only
                 // the surrounding texts are translated.
-                var tb = new TextBlock() {Text = value1.ToString(CultureInfo.InvariantCulture)};
+                var tb = new TextBlock() {Text = count.ToString(CultureInfo.InvariantCulture)};
                 tb.SetResourceReference(FrameworkElement.StyleProperty, "TextBlock.Normal");
                 tb.SetResourceReference(TextElement.FontFamilyProperty, "Font.Bold");
                 sp.Children.Add(tb);
-                AddTranslation(sp, $"ElbeVia.{value2}.FoundCookie2");
+                AddTranslation(sp, $"ElbeVia.{screen}.FoundCookie2");
             }
             else 
             {
-                AddTranslation(sp, $"ElbeVia.{value2}.FoundCookies1");
-                var tb = new TextBlock() {Text = value1.ToString(CultureInfo.InvariantCulture)};
+                AddTranslation(sp, $"ElbeVia.{screen}.FoundCookies1");
+                var tb = new TextBlock() {Text = count.ToString(CultureInfo.InvariantCulture)};
                 tb.SetResourceReference(FrameworkElement.StyleProperty, "TextBlock.Normal");
                 tb.SetResourceReference(TextElement.FontFamilyProperty, "Font.Bold");
                 sp.Children.Add(tb);
-                AddTranslation(sp, $"ElbeVia.{value2}.FoundCookies2");
+                AddTranslation(sp, $"ElbeVia.{screen}.FoundCookies2");
             }
 
             return sp;

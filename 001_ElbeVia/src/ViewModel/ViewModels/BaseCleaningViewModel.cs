@@ -23,7 +23,7 @@ namespace ElbeVia.ViewModel.ViewModels
  
         #region private fields
 
-        private readonly BaseCleaning _base;
+        private readonly BaseCleaning _baseCleaning;
         private const string LanguagePrefix = "ElbeVia.Cleaning.";
 
         #endregion
@@ -52,17 +52,17 @@ namespace ElbeVia.ViewModel.ViewModels
 
         #region Properties
 
-        public CleaningResult PreferredValue => _base.PreferredValue;
-        public bool IsUserPreferredValue => _base.IsUserPreferredValue();
-        public GoogleCleaningType GoogleCleaningType => _base.GoogleCleaningType;
-        public BrowserCleaningType BrowserCleaningType => _base.BrowserCleaningType;
+        public CleaningResult PreferredValue => _baseCleaning.PreferredValue;
+        public bool IsUserPreferredValue => _baseCleaning.IsUserPreferredValue();
+        public GoogleCleaningType GoogleCleaningType => _baseCleaning.GoogleCleaningType;
+        public BrowserCleaningType BrowserCleaningType => _baseCleaning.BrowserCleaningType;
         /// <summary>
         /// The Title, Description and LongDescription values are resource keys, not display text;
         /// only SortingName resolves a translation.
         /// </summary>
-        public string Title => LanguagePrefix + _base.Title;
-        public string Description => LanguagePrefix + _base.Description;
-        public string LongDescription => LanguagePrefix + _base.LongDescription;
+        public string Title => LanguagePrefix + _baseCleaning.Title;
+        public string Description => LanguagePrefix + _baseCleaning.Description;
+        public string LongDescription => LanguagePrefix + _baseCleaning.LongDescription;
         public string SortingName => AbstractApplication.Language.GetTranslation(Title);
         public bool IsSupportedByGRadar => GRadarSupportCheck();
 
@@ -70,12 +70,13 @@ namespace ElbeVia.ViewModel.ViewModels
 
         public BaseCleaningViewModel(BaseCleaning baseCleaning)
         {
-            // In design mode _base stays null, so any property or command used there would throw.
+            // In design mode _baseCleaning stays null, so any property or command used there
+            // would throw.
             if (HelpProvider.IsDesign)
                 return;
 
-            _base = baseCleaning;
-            _base.PreferredValueChanged += OnPreferredValueChanged;
+            _baseCleaning = baseCleaning;
+            _baseCleaning.PreferredValueChanged += OnPreferredValueChanged;
 
             InitCommands();
         }
@@ -108,23 +109,23 @@ namespace ElbeVia.ViewModel.ViewModels
         {
             // The toggle passes whether the cleaning is currently Adopt. The overload below lets
             // a caller compare against any CleaningResult.
-            _base.TogglePreferredValue(PreferredValue == CleaningResult.Adopt);
+            _baseCleaning.TogglePreferredValue(PreferredValue == CleaningResult.Adopt);
         }
 
         public void ToggleSuggestion(CleaningResult value)
         {
-            _base.TogglePreferredValue(PreferredValue == value);
+            _baseCleaning.TogglePreferredValue(PreferredValue == value);
         }
 
         public void RefreshSuggestion()
         {
-            _base.RefreshPreferredValue();
+            _baseCleaning.RefreshPreferredValue();
         }
 
         private void ShowLongDescription(object obj)
         {
             // The last argument tells the listener whether this cleaning is enabled by default.
-            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _base.GetDefaultPreferredValue() == CleaningResult.Adopt);
+            ShowLongDescriptionEvent?.Invoke(this, Title, LongDescription, _baseCleaning.GetDefaultPreferredValue() == CleaningResult.Adopt);
         }
 
         private void HideLongDescription(object obj)
@@ -135,12 +136,12 @@ namespace ElbeVia.ViewModel.ViewModels
 
         private bool GRadarSupportCheck()
         {
-            if (_base.GoogleCleaningType != GoogleCleaningType.None)
+            if (_baseCleaning.GoogleCleaningType != GoogleCleaningType.None)
                 return true;
 
             // Besides any Google cleaning, only the numeric BrowserCleaningType ranges 1 to 5 and
             // 9 to 10 count as supported. Renumbering the enum changes this result.
-            if ((((int) _base.BrowserCleaningType) > 0 && ((int) _base.BrowserCleaningType) <= 5) || ((((int) _base.BrowserCleaningType) >= 9) && ((int) _base.BrowserCleaningType) < 11))
+            if ((((int) _baseCleaning.BrowserCleaningType) > 0 && ((int) _baseCleaning.BrowserCleaningType) <= 5) || ((((int) _baseCleaning.BrowserCleaningType) >= 9) && ((int) _baseCleaning.BrowserCleaningType) < 11))
                 return true;
 
             return false;
@@ -149,7 +150,7 @@ namespace ElbeVia.ViewModel.ViewModels
 
         public override string ToString()
         {
-            return _base.ToString();
+            return _baseCleaning.ToString();
         }
     }
 }

@@ -54,7 +54,7 @@ namespace ElbeVia.ViewModel.ViewModels
         private void InitCleanings()
         {
 
-            var tmp = new List<BaseCleaningViewModel>();
+            var cleanings = new List<BaseCleaningViewModel>();
             // Cookies, GPU cache, cache, app data and extension cache cleanings are left out of
             // this list.
             foreach (var item in SuggestionManager.BaseCleanings)
@@ -66,10 +66,10 @@ namespace ElbeVia.ViewModel.ViewModels
                     item.BrowserCleaningType == BrowserCleaningType.ExtensionCache)
                     continue;
 
-                tmp.Add(new BaseCleaningViewModel(item));
+                cleanings.Add(new BaseCleaningViewModel(item));
             }
 
-            Cleanings = new ObservableCollection<BaseCleaningViewModel>(tmp);
+            Cleanings = new ObservableCollection<BaseCleaningViewModel>(cleanings);
         }
    
 

@@ -97,11 +97,11 @@ namespace ElbeVia.ViewModel.ViewModels
 
 					if (cleanGoogleCookies || cleanYouTubeCookies)
 					{
-						// Despite the variable name, this selects browsers that are NOT running,
-						// since cookies are only cleaned in closed browsers.
-						var activeEntities = App.LibraryManager.EntityManager.Browser.Where(x => !x.IsActive);
+						// Only browsers that are not running are selected, since cookies are only
+						// cleaned in closed browsers.
+						var inactiveEntities = App.LibraryManager.EntityManager.Browser.Where(x => !x.IsActive);
 						
-						foreach (var browserEntity in activeEntities)
+						foreach (var browserEntity in inactiveEntities)
 						{
 							foreach (BrowserProfile browserProfile in browserEntity.Profiles)
 							{
@@ -170,9 +170,7 @@ namespace ElbeVia.ViewModel.ViewModels
 				// aborted, not only the sync step.
 				if (dialog.Result == null) return;
 
-				bool? result = dialog.Result;
-
-			    if (result.HasValue && result.Value)
+			    if (dialog.Result == true)
 			    {
 					runDisablePreferencesSync = true;
 				}

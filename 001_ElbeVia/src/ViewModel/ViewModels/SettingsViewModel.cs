@@ -188,8 +188,8 @@ namespace ElbeVia.ViewModel.ViewModels
 
 			Window window = Window.GetWindow(button);
 
-			// Reset to the dashboard so the wizard always opens on its first page.
-			_elbeViaBaseViewModel.WizardViewModel.SelectedView = WizardViewModel.DashboardView;
+			// Reset to the introduction so the wizard always opens on its first page.
+			_elbeViaBaseViewModel.WizardViewModel.SelectedView = WizardViewModel.IntroductionView;
 			
 			var dialog = new WizardDialog()
 			{

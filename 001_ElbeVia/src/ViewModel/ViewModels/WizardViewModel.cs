@@ -29,9 +29,9 @@ namespace ElbeVia.ViewModel.ViewModels
 		/// <summary>
 		/// Name of the view shown first; SelectedView is set to it on construction.
 		/// </summary>
-		public static readonly string DashboardView = "Introduction";
+		public static readonly string IntroductionView = "Introduction";
 
-		public string DefaultMainView { get; } = DashboardView;
+		public string DefaultMainView { get; } = IntroductionView;
 
 		/// <summary>
 		/// When false, the radar choices are neither read at start nor applied on save.
@@ -234,30 +234,22 @@ namespace ElbeVia.ViewModel.ViewModels
 		{
 			// The parameter must be a "True"/"False" string or bool; anything else makes
 			// bool.Parse throw, and null throws on ToString.
-			var cleanYouTubeCookies = bool.Parse(obj.ToString());
-
-			CleanYouTubeCookies = cleanYouTubeCookies;
+			CleanYouTubeCookies = bool.Parse(obj.ToString());
 		}
 
 		private void ToggleCleanTrackingCookies(object obj)
 		{
-			var cleanTrackingCookies = bool.Parse(obj.ToString());
-
-			CleanTrackingCookies = cleanTrackingCookies;
+			CleanTrackingCookies = bool.Parse(obj.ToString());
 		}
 
 		private void ToggleCleanAutoComplete(object obj)
 		{
-			var cleanAutoComplete = bool.Parse(obj.ToString());
-
-			CleanAutoComplete = cleanAutoComplete;
+			CleanAutoComplete = bool.Parse(obj.ToString());
 		}
 
 		private void ToggleCleanPasswords(object obj)
 		{
-			var cleanPasswords = bool.Parse(obj.ToString());
-
-			CleanPasswords = cleanPasswords;
+			CleanPasswords = bool.Parse(obj.ToString());
 		}
 
 		/// <summary>

@@ -43,9 +43,9 @@ namespace ElbeVia.Commons.Model.Pipe
                 await pipeClient.ConnectAsync(ConnectTimeout);
 
                 var stream = new StreamString(pipeClient);
-                var servername = stream.ReadString();
+                var serverSecret = stream.ReadString();
 
-                if (servername == _secret)
+                if (serverSecret == _secret)
                 {
                     _log?.Debug("Sending message: '" + message + "'");
                     stream.WriteString(message);

@@ -28,7 +28,7 @@ namespace ElbeVia.View.Controls.Settings
         /// </summary>
         private void ShowLongDescriptionEvent(object sender, string title, string description, bool defaultValue)
         {
-            var baseSettingVM = sender as BaseCleaningViewModel;
+            var baseCleaningVM = sender as BaseCleaningViewModel;
 
             if (string.IsNullOrWhiteSpace(title))
             {
@@ -45,8 +45,8 @@ namespace ElbeVia.View.Controls.Settings
             Title.Text = AbDefault.AbstractApplication.Language.GetTranslation(title);
             Description.Text = AbDefault.AbstractApplication.Language.GetTranslation(description);
 
-            SettingTitle.Text = AbDefault.AbstractApplication.Language.GetTranslation(baseSettingVM.Title);
-            SettingDescription.Text = AbDefault.AbstractApplication.Language.GetTranslation(baseSettingVM.Description);
+            SettingTitle.Text = AbDefault.AbstractApplication.Language.GetTranslation(baseCleaningVM.Title);
+            SettingDescription.Text = AbDefault.AbstractApplication.Language.GetTranslation(baseCleaningVM.Description);
 
             Border.Visibility = System.Windows.Visibility.Visible;
 
