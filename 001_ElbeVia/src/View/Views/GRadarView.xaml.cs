@@ -25,8 +25,7 @@ namespace ElbeVia.View.Views
         {
             var tb = sender as TextBox;
             if (tb == null) return;
-            var result = 0;
-            if (!Int32.TryParse(tb.Text, out result))
+            if (!Int32.TryParse(tb.Text, out _))
             {
                 tb.Text = (tb.DataContext as ElbeViaBaseViewModel).GRadarViewModel.GoogleTracesInterval.ToString();
             }

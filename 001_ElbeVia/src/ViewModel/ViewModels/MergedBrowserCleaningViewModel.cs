@@ -200,8 +200,7 @@ namespace ElbeVia.ViewModel.ViewModels
                     // Owner is the window that holds the button, so the dialog stays modal to that
                     // window.
                     NotPreferredCleaningWarningDialog dialog = new NotPreferredCleaningWarningDialog { Owner = Window.GetWindow(button) };
-                    bool? result = dialog.ShowDialog();
-                    if (result == null || result == false)
+                    if (dialog.ShowDialog() != true)
                         return;
                 }
                 // Processing is set on the UI thread before the work starts, so the button shows

@@ -475,8 +475,8 @@ namespace ElbeVia.ViewModel.ViewModels
             if (AllAvailableOptions > 0)
             {
 
-                // Both values are cast to double so the division is not truncated to an integer.
-                overallProgress = (double) OptimizedOptionsCount/ (double)AllAvailableOptions * _overallSettingsMultiplicator;
+                // The count is cast to double so the division is not truncated to an integer.
+                overallProgress = (double) OptimizedOptionsCount/ AllAvailableOptions * _overallSettingsMultiplicator;
             }
             else
             {
