@@ -19,7 +19,7 @@ namespace ElbeVia.Tests
             File.Exists(Path.Combine(folder, "ElbeVia.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar)));
 
         private static string[] Matches(string searchPattern, string pattern) =>
-            new[] { "001_ElbeVia", "002_ElbeViaCommons" }
+            new[] { "ElbeVia", "ElbeVia.Commons" }
                 .SelectMany(part => Directory.GetFiles(Path.Combine(Root, part, "src"), searchPattern, SearchOption.AllDirectories))
                 .SelectMany(file => Regex.Matches(File.ReadAllText(file), pattern).Cast<Match>().Select(x => x.Groups[1].Value))
                 .ToArray();
